@@ -113,6 +113,9 @@ namespace Components
             set
             {
                 base.BackColor = value;
+                // Mono's TextBox constructor sets BackColor before the inner boxes exist.
+                if (label1 == null)
+                    return;
                 label1.BackColor = label2.BackColor = tbMonth.BackColor = tbDay.BackColor = value;
                 // The year box keeps its own colour while it is read-only.
                 if (!tbYear.ReadOnly)
