@@ -80,8 +80,9 @@ namespace Components
 
 
         /// <summary>
-        /// Each call creates a new editor and clears panel1 before adding it, so any value held by
-        /// the previous editor is gone.
+        /// Each call for a type with an editor creates a new one and clears panel1 before adding it,
+        /// so the previous editor is disposed and any value it held is gone. None and Matter keep
+        /// the current editor, if any.
         /// </summary>
         void setControl(UCType ct)
         {
@@ -101,6 +102,8 @@ namespace Components
                 case UCType.Price:
                     MainControl = new CalvezaPrice();
                     break;
+                default:
+                    return;
             }
                 MainControl.KeyDown += new KeyEventHandler(MainControl_KeyDown);
                 MainControl.Name = "MainControl";
@@ -115,6 +118,8 @@ namespace Components
             else
                 (MainControl as CheckBox).Location = new Point(160, 0);
 
+            if (panel1.Controls.Count > 0)
+                panel1.Controls[0].Dispose();
             panel1.Controls.Clear();
             panel1.Controls.Add(MainControl);
         }

@@ -127,8 +127,11 @@ namespace Components
         {
             // Widths come from sample digits in the current font: four for the year and two each
             // for month and day.
-            tbYear.Width = (int)tbDay.CreateGraphics().MeasureString("1888", this.Font).Width;
-            tbMonth.Width = tbDay.Width = (int)tbDay.CreateGraphics().MeasureString("88", this.Font).Width;
+            using (Graphics g = tbDay.CreateGraphics())
+            {
+                tbYear.Width = (int)g.MeasureString("1888", this.Font).Width;
+                tbMonth.Width = tbDay.Width = (int)g.MeasureString("88", this.Font).Width;
+            }
             int space = (this.Width / 2 - 2 * tbDay.Width - label1.Width);
 
             // Left to right the order is year, separator, month, separator, day, placed after
@@ -166,6 +169,7 @@ namespace Components
                 this.DataBindings.Add(b);
                 b.FormattingEnabled = true;
             }
+            base.OnBindingContextChanged(e);
         }
 
         public obneniaDateTextbox()
@@ -449,9 +453,11 @@ namespace Components
         {
             if (tbYear.Text.Length < 4 && tbYear.Text.Trim().Length > 0)
             {
-                // A year typed short is expanded with the first two characters of
-                // CMP.xCurrentDate: "5" becomes that prefix plus "05".
-                tbYear.Text = CMP.xCurrentDate.Substring(0, 2) + tbYear.Text.PadLeft(2, '0');
+                // A year typed short loses its leading zeros and is filled to four digits from the
+                // front of CMP.xCurrentDate: "5" and "007" become the first two characters plus
+                // "05" and "07", "402" the first character plus "402".
+                string stYear = tbYear.Text.TrimStart('0').PadLeft(2, '0');
+                tbYear.Text = CMP.xCurrentDate.Substring(0, 4 - stYear.Length) + stYear;
                 this.Text = Date;
 
             }
@@ -496,7 +502,8 @@ namespace Components
         /// <summary>
         /// Treats a date with any empty part, or with all parts at zero, as valid. Otherwise the
         /// month must be 1 to 12. Persian months 1 to 6 accept days 1 to 31 and months 7 to 12
-        /// accept 1 to 30. Gregorian February accepts up to 29 in a leap year and 28 otherwise.
+        /// accept 1 to 30. Gregorian February accepts up to 29 in a leap year and 28 otherwise, and
+        /// a Gregorian year outside 1 to 9999 is invalid.
         /// </summary>
         bool DateValidation()
         {
@@ -533,7 +540,7 @@ namespace Components
                         if (day > 0 && day < 31)
                             b = true;
                 }
-                else
+                else if (year > 0 && year < 10000)
                 {
                     bool le = DateTime.IsLeapYear(year);
                 
@@ -561,16 +568,17 @@ namespace Components
         protected override void OnValidating(CancelEventArgs e)
         {
           
-          if (this.ReadOnly) return;
+          if (this.ReadOnly) { base.OnValidating(e); return; }
           // Leading zeros and slashes are dropped and the text is cut at the first slash before
-          // expanding, so "007" becomes the prefix plus "07".
+          // expanding as on leaving the year box, so "007" becomes the prefix plus "07".
           string stYear =  tbYear.Text.TrimStart('0', '/');
           if (stYear.Contains("/"))
               stYear = stYear.Substring(0, stYear.IndexOf('/'));
 
           if (stYear.Length < 4 && stYear != "")
           {
-                tbYear.Text = CMP.xCurrentDate.Substring(0,2) +  stYear.PadLeft(2, '0');
+                stYear = stYear.PadLeft(2, '0');
+                tbYear.Text = CMP.xCurrentDate.Substring(0, 4 - stYear.Length) + stYear;
               
           }
             // Cancelling keeps focus in the control until the date passes. Read-only boxes skip

@@ -10,6 +10,8 @@ namespace Components.Tests
         public void DataTypeBuildsTheMatchingEditor()
         {
             UAutoControlNL host = new UAutoControlNL();
+            host.DataType = "Matter";
+            Assert.Null(host.MainControl);
             host.DataType = "Int";
             Assert.Equal(typeof(TextBox), host.MainControl.GetType());
             Assert.Contains(host.MainControl, host.Controls[0].Controls.Cast<Control>());

@@ -102,11 +102,22 @@ namespace Components.Tests
                 box.tbYear.Text = "5";
                 box.tbMonth.Focus();
                 Assert.Equal(century + "05", box.tbYear.Text);
+                box.tbYear.Focus();
+                box.tbYear.Text = "007";
+                box.tbMonth.Focus();
+                Assert.Equal(century + "07", box.tbYear.Text);
+                box.tbYear.Focus();
+                box.tbYear.Text = "402";
+                box.tbMonth.Focus();
+                Assert.Equal(century.Substring(0, 1) + "402", box.tbYear.Text);
 
                 box.tbYear.Text = "007";
                 int errorBoxes;
                 Assert.True(Forms.Validate(form, out errorBoxes));
                 Assert.Equal(century + "07", box.tbYear.Text);
+                box.tbYear.Text = "402";
+                Assert.True(Forms.Validate(form, out errorBoxes));
+                Assert.Equal(century.Substring(0, 1) + "402", box.tbYear.Text);
             }
         }
 
@@ -126,6 +137,7 @@ namespace Components.Tests
                     Assert.Equal(0, ErrorBoxes(form, box, "2024/02/29"));
                     Assert.Equal(1, ErrorBoxes(form, box, "2023/02/29"));
                     Assert.Equal(1, ErrorBoxes(form, box, "2023/04/31"));
+                    Assert.Equal(1, ErrorBoxes(form, box, "0000/01/01"));
                 }
                 finally
                 {
