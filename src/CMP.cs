@@ -13,7 +13,7 @@ namespace Components
 
         /// <summary>
         /// Today as "yyyy/MM/dd", read afresh on each call: Persian unless IsGregorianDate is set.
-        /// Its first two characters are the century put before a short year.
+        /// Its leading characters fill a short year to four digits.
         /// </summary>
         public static string xCurrentDate
         {
