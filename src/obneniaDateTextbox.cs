@@ -180,9 +180,9 @@ namespace Components
             tbYear.TextChanged += new EventHandler(tbYear_TextChanged);
             tbMonth.TextChanged += new EventHandler(tbYear_TextChanged);
             tbDay.TextChanged += new EventHandler(tbYear_TextChanged);
-            tbYear.KeyDown += new KeyEventHandler(tbYear_KeyPress);
-            tbMonth.KeyDown += new KeyEventHandler(tbYear_KeyPress);
-            tbDay.KeyDown += new KeyEventHandler(tbYear_KeyPress);
+            tbYear.KeyDown += new KeyEventHandler(tbYear_KeyDown);
+            tbMonth.KeyDown += new KeyEventHandler(tbYear_KeyDown);
+            tbDay.KeyDown += new KeyEventHandler(tbYear_KeyDown);
             tbYear.MouseClick += new MouseEventHandler(tbYear_MouseClick);
             tbMonth.MouseClick += new MouseEventHandler(tbYear_MouseClick);
             tbDay.MouseClick += new MouseEventHandler(tbYear_MouseClick);
@@ -192,7 +192,7 @@ namespace Components
             tbYear.Leave += new EventHandler(tbYear_Leave);
             tbMonth.Leave += new EventHandler(tbYear_Leave);
             tbDay.Leave += new EventHandler(tbYear_Leave);
-            this.KeyDown += new KeyEventHandler(DateTextbox_KeyPress);
+            this.KeyDown += new KeyEventHandler(DateTextbox_KeyDown);
             this.GotFocus += new EventHandler(DateTextbox_GotFocus);
             this.ForeColor = Color.White;
 
@@ -348,7 +348,7 @@ namespace Components
         }
         #endregion
 
-        void tbYear_KeyPress(object sender, KeyEventArgs e)
+        void tbYear_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox tb = sender as TextBox;
             // Outer KeyDown listeners see every key, including those suppressed below. Ctrl, Shift
@@ -468,7 +468,7 @@ namespace Components
             toolTip1.SetToolTip(label1, this.Date);
         }
 
-        void DateTextbox_KeyPress(object sender, KeyEventArgs e)
+        void DateTextbox_KeyDown(object sender, KeyEventArgs e)
         {
 
         }
