@@ -356,9 +356,9 @@ namespace Components
             base.OnKeyDown(e);
             if (e.Control || e.Shift || e.Alt)
                 return;
-            // Lets through top-row digits (48 to 57), keypad digits (96 to 105), Backspace, Return
-            // and the left and right arrows. Every other key is swallowed.
-            if (((int)e.KeyCode < 48 || (int)e.KeyCode > 57) && ((int)e.KeyCode < 96 || (int)e.KeyCode > 105)
+            // Lets through top-row digits (D0 to D9), keypad digits (NumPad0 to NumPad9), Backspace,
+            // Return and the left and right arrows. Every other key is swallowed.
+            if ((e.KeyCode < Keys.D0 || e.KeyCode > Keys.D9) && (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9)
                 && (e.KeyCode != Keys.Back && e.KeyCode != Keys.Return && e.KeyCode != Keys.Left
                  && e.KeyCode != Keys.Right))
             {
