@@ -510,9 +510,8 @@ namespace Components
             int day = 1;
             int month = 1;
             int year = 1;
-            bool b = false;
-            bool m = false;
-            bool y = true;
+            bool dayValid = false;
+            bool monthValid = false;
             if (tbYear.Text.Trim() == "" || tbMonth.Text.Trim() == "" || tbDay.Text.Trim() == "")
                 return true;
             else
@@ -525,43 +524,41 @@ namespace Components
 
                 if (tbYear.Text.Length < 4)
                     tbYear.Text = CMP.xCurrentDate.Substring(0, 2) + year.ToString("00");
-                else
-                    y = false;
 
                 if (month > 0 && month < 13)
-                    m = true;
+                    monthValid = true;
                 
                 if (!CMP.IsGregorianDate)
                 {
                     if (month > 0 && month < 7)
                         if (day > 0 && day < 32)
-                            b = true;
+                            dayValid = true;
                     if (month > 6 && month < 13)
                         if (day > 0 && day < 31)
-                            b = true;
+                            dayValid = true;
                 }
                 else if (year > 0 && year < 10000)
                 {
-                    bool le = DateTime.IsLeapYear(year);
+                    bool isLeapYear = DateTime.IsLeapYear(year);
                 
                     if (month > 0 &&  (new int[]{1,3,5,7,8,10,12}).Any(x=>x==month) )
                     {
                         if (day > 0 && day < 32)
-                            b = true;
+                            dayValid = true;
                     }
                     else if (month == 2)
                     {
-                        if (day > 0 && day < (le ? 30 : 29))
-                            b = true;
+                        if (day > 0 && day < (isLeapYear ? 30 : 29))
+                            dayValid = true;
                     }
                     else if ((new int[] { 4, 6, 9, 11 }).Any(x => x == month))
                      {
                          if (day > 0 && day < 31)
-                             b = true;
+                             dayValid = true;
                      }
                         
                 }
-                return b && m;
+                return dayValid && monthValid;
             }
         }
 
