@@ -73,13 +73,12 @@ namespace Components
                 {
                     try
                     {
-                        string v = value.Trim();
                         // Missing parts become empty, so "1402/5" fills year and month and clears
                         // the day.
-                        string[] sp = v.Split('/');
-                        tbYear.Text = sp.Length > 0 ? sp[0] : "";
-                        tbMonth.Text = sp.Length > 1 ? sp[1] : "";
-                        tbDay.Text = sp.Length > 2 ? sp[2] : "";
+                        string[] parts = value.Trim().Split('/');
+                        tbYear.Text = parts.Length > 0 ? parts[0] : "";
+                        tbMonth.Text = parts.Length > 1 ? parts[1] : "";
+                        tbDay.Text = parts.Length > 2 ? parts[2] : "";
                     }
                     catch
                     {
@@ -95,12 +94,11 @@ namespace Components
         /// Pads only a one-character string, e.g. "7" gives "07". Longer or empty strings are
         /// returned as they are.
         /// </summary>
-        public string Val(string day)
+        public string Val(string part)
         {
-            int l = day.Length;
-            if (l == 1)
-                return "0" + day;
-            return day;
+            if (part.Length == 1)
+                return "0" + part;
+            return part;
         }
 
         public override Color BackColor
@@ -161,10 +159,10 @@ namespace Components
             if (this.DataBindings.Count > 0)
             {
                 object ds = this.DataBindings[0].DataSource; 
-                string m = this.DataBindings[0].BindingMemberInfo.BindingField;
+                string field = this.DataBindings[0].BindingMemberInfo.BindingField;
                 this.DataBindings.Clear();
                 
-                Binding b = new Binding("Date",ds,m);
+                Binding b = new Binding("Date",ds,field);
 
                 this.DataBindings.Add(b);
                 b.FormattingEnabled = true;
