@@ -54,25 +54,25 @@ namespace Components
                 switch (value)
                 {
                     case "Bool":
-                        this.CType = Components.UAutoControlNL.UCType.Bool;
+                        this.CType = UCType.Bool;
                         break;
                     case "Text":
-                        this.CType = Components.UAutoControlNL.UCType.Text;
+                        this.CType = UCType.Text;
                         break;
                     case "Combo":
-                        this.CType = Components.UAutoControlNL.UCType.Combo;
+                        this.CType = UCType.Combo;
                         break;
                     case "Float":
-                        this.CType = Components.UAutoControlNL.UCType.Text;
+                        this.CType = UCType.Text;
                         break;
                     case "Int":
-                        this.CType = Components.UAutoControlNL.UCType.Text;
+                        this.CType = UCType.Text;
                         break;
                     case "Price":
-                        this.CType = Components.UAutoControlNL.UCType.Price;
+                        this.CType = UCType.Price;
                         break;
                     case "Matter":
-                        this.CType = Components.UAutoControlNL.UCType.Matter;
+                        this.CType = UCType.Matter;
                         break;
                 }
             }
@@ -110,7 +110,7 @@ namespace Components
                 MainControl.Dock = DockStyle.Fill;
            
             MainControl.TabIndex = 0;
-            if (this.CType != Components.UAutoControlNL.UCType.Bool)
+            if (this.CType != UCType.Bool)
             {
                 MainControl.Dock = DockStyle.Fill;
                 MainControl.Location = new Point(0, 0);
